@@ -15,7 +15,7 @@ public abstract class ClipBase : MonoBehaviour {
     public static List<ClipBase> instances = new List<ClipBase>();
 
     public void Update() {
-        if (updateMode == UpdateMode.Normal) {
+        if (updateMode == UpdateMode.Default) {
             _Update();
         }
     }
@@ -58,6 +58,10 @@ public abstract class ClipBase : MonoBehaviour {
     }
 
     protected virtual void EditorUpdate() {}
+
+    void OnValidate() {
+        EditorUpdate();
+    }
 
     protected virtual void Before() {}
     protected virtual void After() {}

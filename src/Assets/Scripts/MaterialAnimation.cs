@@ -67,7 +67,7 @@ public class MaterialAnimation : ClipBase {
             for (int i = 1; i < keys.Length; ++i) {
                 if (keys[i].time > localTime) {
                     float t = (localTime - keys[i - 1].time) / (keys[i].time - keys[i - 1].time);
-                    target.SetVector(attribute, Vector3.Lerp(keys[i - 1].value, keys[i].value, t));
+                    target.SetVector(attribute, Vector4.Lerp(keys[i - 1].value, keys[i].value, t));
                     break;
                 }
             }

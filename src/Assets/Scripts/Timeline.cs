@@ -27,7 +27,7 @@ public class Timeline : MonoBehaviour {
     }
 
     private void RecordingFrame() {
-        string filename = string.Format("{0}\\shot {1:D04}.png", recordFolder, Time.frameCount);
+        string filename = Path.Combine(recordFolder, string.Format("shot {0:D04}.png", Time.frameCount));
 
         if (File.Exists(filename)) {
             return;
