@@ -16,7 +16,7 @@ namespace UnityEngine {
         }
 
         public static RenderTexture GetTemporary(int width, int height) {
-            RenderTexture texture = released.Find(t => t.width == width && t.height == height);
+            RenderTexture texture = released.FindLast(t => t.width == width && t.height == height);
             if (texture == null) {
                 return new RenderTexture(width, height, 0);
             }
