@@ -14,7 +14,7 @@ public class Timeline : MonoBehaviour {
         if (music.GetComponent<Timeline>().recordMode) {
             return Time.time;
         }
-        return ((float) music.timeSamples / (float) music.clip.frequency);
+        return ((float) music.timeSamples / music.clip.frequency);
     }
     }
 
@@ -37,9 +37,9 @@ public class Timeline : MonoBehaviour {
     }
 
     void Awake() {
-        var capture = GetComponent<AudioSource>();
-        if (capture != null) {
-            music = capture;
+        var source = GetComponent<AudioSource>();
+        if (source != null) {
+            music = source;
         }
         music.Play();
         Cursor.visible = false;
