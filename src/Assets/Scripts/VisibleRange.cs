@@ -7,13 +7,13 @@ public class VisibleRange : ClipBase {
 
 	void Set ( bool state ) {
 		for( int j = 0; j < this.targets.Length; j++ ) {
-			foreach( var i in this.targets[j].GetComponents<Behaviour>() ) {
-				if( i as MonoBehaviour != null ) continue;
-				i.enabled = state;
+			foreach( var behaviour in this.targets[j].GetComponents<Behaviour>() ) {
+				if( behaviour as MonoBehaviour != null ) continue;
+				behaviour.enabled = state;
 			}
 			
-			foreach( var i in this.targets[j].GetComponents<Renderer>() ) {
-				i.enabled = state;
+			foreach( var renderer in this.targets[j].GetComponents<Renderer>() ) {
+				renderer.enabled = state;
 			}
 		}
 	}
