@@ -9,10 +9,10 @@ public class SnareFlasher : ClipBase {
     }
     protected override void Inside() {
         const float bpm = 155.0f;
-        const float hr = 1.0f / (bpm / 60.0f);
-        float bt = ((Timeline.time - hr) / (2 * hr));
-        bt = bt - (int)bt;
-        bt = 1 - bt;
-        GetComponent<Light>().intensity = Mathf.Pow(bt, 4) * 2;
+        const float beatLength = 1.0f / (bpm / 60.0f);
+        float phase = ((Timeline.time - beatLength) / (2 * beatLength));
+        phase = phase - (int)phase;
+        phase = 1 - phase;
+        GetComponent<Light>().intensity = Mathf.Pow(phase, 4) * 2;
     }
 }
