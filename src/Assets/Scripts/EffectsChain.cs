@@ -36,22 +36,22 @@ public class EffectsChain : MonoBehaviour {
             Graphics.Blit(prev, next, effects[e].material);
             prev = next;
 
-            List<int> unavailable = new List<int>();
+            List<int> needed = new List<int>();
             for (int u = e + 1; u < effects.Length; ++u) {
-                if (effects[u].prevAsMain && !unavailable.Contains(e)) {
-                    unavailable.Add(e);
+                if (effects[u].prevAsMain && !needed.Contains(e)) {
+                    needed.Add(e);
                 }
                 for (int i = 0; i < effects[u].inputs.Length; ++i) {
-                    if (unavailable.Contains(effects[u].inputs[i])) {
+                    if (needed.Contains(effects[u].inputs[i])) {
                         continue;
                     }
-                    unavailable.Add(effects[u].inputs[i]);
+                    needed.Add(effects[u].inputs[i]);
                 }
             }
             int[] buffers = new int[bufferIndices.Keys.Count];
             bufferIndices.Keys.CopyTo(buffers, 0);
             foreach (int i in buffers) {
-                if (unavailable.Contains(i)) {
+                if (needed.Contains(i)) {
                     continue;
                 }
                 RenderTexture.ReleaseTemporary(rts[bufferIndices[i]]);
